@@ -41,7 +41,14 @@ public class ConnectPage : MonoBehaviour
 
     private void HandleGameDataChanged(GameData newGameData)
     {
-        
+        // Waits for game data that names the host.
+        if (string.IsNullOrEmpty(newGameData.hostPlayerId))
+            return;
+
+        if (newGameData.IsHost(_chromeCastClient.CurrentUser))
+            OnConnectedAsHost.Invoke();
+        else
+            OnConnected.Invoke();
     }
 
 }

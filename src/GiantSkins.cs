@@ -1,4 +1,5 @@
 using System;
+using CannonBlasters.Utils;
 using UnityEngine;
 using Random = UnityEngine.Random;
 

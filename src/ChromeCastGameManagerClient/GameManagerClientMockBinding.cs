@@ -175,6 +175,13 @@ namespace ChromeCastGameManagerClient {
 
 		#region Delayed actions
 		/// <summary>
+		/// For callbacks that carry no value, e.g. 1 and 0.5 gives 1 to 1.5 seconds.
+		/// </summary>
+		private void DelayedCallback(string message, float minDelay, float maxDuration) {
+			DelayedCallback(message, null, minDelay, maxDuration);
+		}
+
+		/// <summary>
 		/// Calls GameManagerCallbacks.OnGameMessageReceived (the equivalent
 		/// of receiving a message from an actual ChromeCast device)
 		/// </summary>

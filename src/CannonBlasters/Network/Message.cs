@@ -24,3 +24,24 @@ namespace CannonBlasters.Network
         }
     }
 }
+
+namespace CannonBlasters.Network
+{
+    /// <summary>
+    /// A message without a value, and the shape used to read any message's type.
+    /// </summary>
+    public class Message : IJSONable<Message>
+    {
+        public string type;
+
+        public Message()
+        {
+            type = String.Empty;
+        }
+
+        public Message(string type)
+        {
+            this.type = type;
+        }
+    }
+}
