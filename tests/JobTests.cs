@@ -166,7 +166,8 @@ namespace CannonBlasters.Tests
             Scene.Swipe();
             Scene.Swipe();
             Scene.Swipe();
-            // The receiver adds this round's moves after round_ready; the mock echoed at once.
+            // The receiver adds this round's moves after round_ready; the mock echoes them at once.
+            Scene.Wait(1.5f);
             Scene.Receive("OnGameDataChanged", gameData.ToJSON());
             Receive(new Message<int>("round_ready", 1));
 
