@@ -15,8 +15,9 @@ namespace CannonBlasters.Tests
         [Fact]
         public void Launch_TheMockReportsRoutesAndTheCastButtonShows()
         {
+            Scene.Wait(0.9f);
             Assert.DoesNotContain("[CastButton", Scene.Screen());
-            Scene.Wait(2f);
+            Scene.Wait(1f);
 
             Assert.True(Scene.Client.HasRoute);
             Assert.Contains("[CastButton: Disconnected]", Scene.Screen());
@@ -37,6 +38,7 @@ namespace CannonBlasters.Tests
             Scene.Wait(3f);
 
             Assert.Equal("App/Menu/Lobby/GameSettings", Scene.PagePath());
+            Assert.True(Log.IndexOf("ConnectING") < Log.IndexOf("OnChromeCast Connected"));
             Assert.Equal(1, Scene.Find("Menu").GetComponent<PageGroup>().HistorySize);
             Assert.Contains("SendPlayerAvailableRequest playerData: {\"playerId\":\":4\"", Log);
             Assert.Contains("OnPlayerChanged</color>: {\"playerId\":\":4\"", Log);
