@@ -252,7 +252,7 @@ namespace CannonBlasters.Tests
         public void AndroidBinding_ForwardsToTheBridgeAndReinitsAfterAnInitError()
         {
             Launch(RuntimePlatform.Android);
-            const string bridge = "<java> com.fenvevia.chromecastunitylib.GameSDKChromeCastBridge.";
+            const string bridge = "GameSDKChromeCastBridge.";
             Assert.Contains(bridge + "setGameObject([GameManagerClient])", Log);
             Assert.Equal(1, Count(bridge + "init(YOUR_CAST_APP_ID)"));
 

@@ -175,7 +175,7 @@ namespace ChromeCastGameManagerClient {
 
 		#region Delayed actions
 		/// <summary>
-		/// For callbacks that carry no value, e.g. 1 and 0.5 gives 1 to 1.5 seconds.
+		/// For the callbacks that carry no value.
 		/// </summary>
 		private void DelayedCallback(string message, float minDelay, float maxDuration) {
 			DelayedCallback(message, null, minDelay, maxDuration);

@@ -23,10 +23,7 @@ namespace CannonBlasters.Network
             this.value = value;
         }
     }
-}
 
-namespace CannonBlasters.Network
-{
     /// <summary>
     /// A message without a value, and the shape used to read any message's type.
     /// </summary>
