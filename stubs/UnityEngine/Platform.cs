@@ -127,7 +127,7 @@ namespace UnityEngine
         }
     }
 
-    public enum KeyCode { None, Space, Escape, Mouse0 }
+    public enum KeyCode { Space, Escape, Mouse0 }
 
     public static class Input
     {
