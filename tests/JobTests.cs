@@ -59,6 +59,18 @@ namespace CannonBlasters.Tests
 
             Assert.False(Scene.Client.IsConnected());
             Assert.Equal(ChromeCastButton.ButtonState.Disconnected, castButton.State);
+
+            // Connected comes 1 to 1.5 s after the click, never before connecting.
+            for (var attempt = 0; attempt < 8; attempt++)
+            {
+                Scene.Click("CastButton");
+                Scene.Wait(0.95f);
+                Assert.False(Scene.Client.IsConnected());
+                Scene.Wait(0.6f);
+                Assert.True(Scene.Client.IsConnected());
+                Scene.Click("CastButton");
+                Scene.Wait(1f);
+            }
         }
 
         [Fact]
