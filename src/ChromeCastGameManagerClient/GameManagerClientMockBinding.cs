@@ -338,7 +338,7 @@ namespace ChromeCastGameManagerClient {
 					// Appends one character with a code from 'A' up to but not including 'z',
 					// which also yields some punctuation between the letter ranges; names grow
 					// each press.
-					user.name = user.name + ((char)UnityEngine.Random.Range((int)'A', (int)'z'));
+					user.name = user.name + ((char)UnityEngine.Random.Range('A', 'z'));
 				}
 				DelayedCallback("OnGameDataChanged", _gameData.ToJSON(), 0f, 0.4f);
 			}

@@ -45,8 +45,7 @@ namespace CannonBlasters.Data
         /// </summary>
         public UserMove GetUserLastMove(string playerId)
         {
-            var movesCount = userMoves.Count;
-            if (movesCount == 0)
+            if (userMoves.Count == 0)
                 return null;
 
             var lastRoundMoves = userMoves.Last();
@@ -69,8 +68,7 @@ namespace CannonBlasters.Data
         /// </summary>
         public User GetUserById(string id)
         {
-            var result = users.FirstOrDefault(u => u.playerId == id);
-            return result;
+            return users.FirstOrDefault(u => u.playerId == id);
         }
 
     }

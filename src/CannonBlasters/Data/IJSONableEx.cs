@@ -11,8 +11,7 @@ namespace CannonBlasters.Data
         /// </summary>
         public static string ToJSON<T>(this IJSONable<T> obj) where T : new()
         {
-            var json = Json.encode(obj);
-            return json;
+            return Json.encode(obj);
         }
 
         /// <summary>
@@ -21,8 +20,7 @@ namespace CannonBlasters.Data
         /// </summary>
         public static T FromJSON<T>(this string json) where T : new()
         {
-            var data = Json.decode<T>(json, null);
-            return data;
+            return Json.decode<T>(json, null);
         }
     }
 }
