@@ -11,7 +11,7 @@ namespace ChromeCastGameManagerClient {
 	/// Shape of the JSON passed to OnSendRequestError; field names must match the keys the bindings
 	/// send.
 	/// </summary>
-	public class ErrorInfo: IJSONable<GameData>
+	public class ErrorInfo: IJSONable<ErrorInfo>
 	{
 		public int statusCode;
 		public string statusMessage;
