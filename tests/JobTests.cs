@@ -8,7 +8,7 @@ using Xunit;
 namespace CannonBlasters.Tests
 {
     /// <summary>
-    /// One test a job, typed into the scene as a player would.
+    /// One test for each thing a player does, typed into the scene as a player would.
     /// </summary>
     public class JobTests : SceneTest
     {
